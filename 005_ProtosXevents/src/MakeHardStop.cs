@@ -1,0 +1,20 @@
+using Modbus.Device;
+namespace ProtosXevents;
+internal class MakeHardStop
+{
+    /// <summary>
+    /// Clears every output flag, then pushes the whole array so the module and the in-memory state
+    /// agree; always returns 0.
+    /// </summary>
+    public static int HardStop(ModbusIpMaster modbusMaster, ushort coilOutputStartAddress)
+    {
+        Console.WriteLine("Turning off all DIGITAL outputs.");
+        // The bound of 16 must track the array length, or indexing throws or leaves channels on.
+        for (byte index = 0; index < 16; index++)
+        {
+            MachineState.digitalOutputChannels[index] = false;
+        }
+        IOwrite.WriteAllOutputs(modbusMaster);           /* Note that the IO.WriteMachineStateToIO function could also be used */
+        return (0);
+    }
+}
