@@ -21,6 +21,12 @@ namespace TaskScheduler
         public static readonly ushort coilInputStartAddress = GlobalData.CoilInputStartAddress;
         public static readonly ushort coilOutputStartAddress = GlobalData.CoilOutputStartAddress;
         public static readonly byte[] failureCode = GlobalData.FailureCode;
+
+        public static readonly byte ioStation = 1;          // the Modbus unit id of the station
+        public static int modbusDelay = 100;                // ms to pause after opening the socket
+        public static bool modbusDelayExhausted;            // true when connect or input read failed
+        // the input pattern a machine in the OK state shows
+        public static readonly bool[] digitalInputData = { true, false, true, false, false, false, false, false };
         
         // next 2 vars are used for soft stop
         public static string? processRunTitle;

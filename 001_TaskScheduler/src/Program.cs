@@ -1,8 +1,8 @@
 /*
  * Runs once per trigger. Under a shared hardware lock, it opens a TCP Modbus link, waits
  * Data.modbusDelay and reads the four inputs into MachineState, recording in
- * Data.modbusDelayExhausted whether that failed. It then counts the distinct values that
- * Data.digitalInputData and the input array have in common. Only when that count is 8 does it load
+ * Data.modbusDelayExhausted whether that failed. It then counts the positions where
+ * Data.digitalInputData and the input array agree. Only when that count is 8 does it load
  * the recipes, check today's records in order through TimeInState.InState, record each failure as
  * an alarm and a log line, and write the outputs. Any other count stores a single "No recipes yet
  * configured" alarm. The master is disposed at the end when one was created.
@@ -84,6 +84,9 @@ namespace TaskScheduler
 
             ModbusIpMaster modbusMaster;
 
+            MachineState.digitalInputChannels = new bool[Data.numberOfCoils];
+            MachineState.digitalOutputChannels = new bool[Data.numberOfCoils];
+
             // Connecting and reading happen while holding HardwareLock.HardwareMutex, so in this
             // process they do not overlap with other code that locks the same object.
             lock (HardwareLock.HardwareMutex)
@@ -142,13 +145,11 @@ namespace TaskScheduler
                 }
             }
 
-            // find the number of array elements shared between two list objects
+            // find the number of array positions where the two arrays agree
             int matches 
-            = Data.digitalInputData.Intersect
-                (MachineState.digitalInputChannels).Count();
+            = Data.digitalInputData.Where
+                ((value, i) => value == MachineState.digitalInputChannels[i]).Count();
 
-            // Intersect yields distinct values, so this counts the distinct values both sequences
-            // hold, not positions that agree.
             if (matches == 8)
             {
                 // Soft stop. Nothing wrong with the machine, but then

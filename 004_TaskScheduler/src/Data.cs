@@ -6,7 +6,7 @@ namespace TaskScheduler
 {
     public class Data
     {
-        public static readonly string ipAddress = "192.168.1.22";
+        public static readonly string ipAddress = Environment.GetEnvironmentVariable("IO_STATION_IP") ?? "192.168.1.22";
         public static readonly int port = 6969;
         public static readonly ushort numberOfCoils = 20;
         public static readonly ushort coilInputStartAddress = 0;

@@ -33,7 +33,11 @@ namespace TaskScheduler
 
         static void Main(string[] args)
         {
-
+            using var modbusMaster = ModbusIpMaster.CreateIp(new System.Net.Sockets.TcpClient(Data.ipAddress, Data.port));
+            Console.WriteLine($"Inputs read: {IOread.ReadAllDigitalInputs(modbusMaster)}");
+            Console.WriteLine($"Input states: {string.Join(", ", MachineState.digitalInputChannels)}");
+            Console.WriteLine($"Outputs written: {IOwrite.WriteAllDigitalOutputs(modbusMaster)}");
+            Console.WriteLine($"Hard stop: {MakeHardStop.HardStop(modbusMaster, Data.coilOutputStartAddress)}");
         }
 
     }

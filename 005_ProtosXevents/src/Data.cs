@@ -1,7 +1,7 @@
 namespace ProtosXevents;
 public class Data
 {
-    public static readonly string ipAddress = "10.10.1.1";
+    public static readonly string ipAddress = Environment.GetEnvironmentVariable("IO_STATION_IP") ?? "10.10.1.1";
     public static readonly int port = 502;
     /// <summary>
     /// Matches the length of the MachineState channel arrays, so one multiple-coil write covers

@@ -7,7 +7,7 @@ public class Data
     /// <summary>
     /// Modbus TCP endpoint of the I/O controller; port 502 is the standard Modbus TCP port.
     /// </summary>
-    public static readonly string ipAddress = "10.10.1.1";
+    public static readonly string ipAddress = Environment.GetEnvironmentVariable("IO_STATION_IP") ?? "10.10.1.1";
     public static readonly int port = 502;
     public static readonly ushort numberOfCoils = 32;
     public static readonly ushort coilInputStartAddress = 0x00000000;

@@ -47,7 +47,7 @@ internal class Program
 
         // The helper must finish building the schedule table before the database is queried, hence
         // the wait for exit.
-        const String TableFillLocation = "P:\\TableFill - WEEKLY\\bin\\Debug\\net10.0-windows10.0.17763.0\\TableFill.exe";
+        String TableFillLocation = Environment.GetEnvironmentVariable("TABLEFILL_PATH") ?? "P:\\TableFill - WEEKLY\\bin\\Debug\\net10.0-windows10.0.17763.0\\TableFill.exe";
         // Start generating task table 
         Process pgm = new Process();
         pgm.StartInfo.FileName = TableFillLocation;
@@ -122,6 +122,7 @@ internal class Program
             }
             reader.Close();
             sqlConnection.Close();
+            Log.Information("Recipe {RecipeNmbr} read with {RecordCounter} steps", recipeNmbr, recordCounter);
 
             // Both counts rise together per row, so they match unless Add throws.
             if (eventsList.Count == recordCounter) Console.WriteLine($"\nThis recipe contains {recordCounter} steps.");
@@ -145,6 +146,7 @@ internal class Program
                     // Escape or Q turns every output off and leaves the loop early.
                     if (key == '\u001B' || char.ToUpper(key) == 'Q')
                     {
+                        Log.Warning("Recipe {RecipeNmbr} stopped by key at step {Index}", recipeNmbr, index);
                         MakeHardStop.HardStop(modbusMaster, coilOutputStartAddress);
                         break;
                     }
@@ -157,6 +159,7 @@ internal class Program
                     if (eventsList[index].digitalValue == 1)
                         MachineState.digitalOutputChannels[eventsList[index].channelNmbr] = true;
                     else MachineState.digitalOutputChannels[eventsList[index].channelNmbr] = false;
+                    Log.Information("Channel {Channel} set to {Value}", eventsList[index].channelNmbr, eventsList[index].digitalValue);
                     // At most one step is applied per pass, so steps with equal times go out one
                     // write apart.
                     index++;
@@ -168,10 +171,12 @@ internal class Program
             Console.WriteLine("\n\nRecipe has been completed. Program terminates here. See ya...\n\n");
             // Runs after a normal finish and after a quit; the quit path clears outputs twice.
             MakeHardStop.HardStop(modbusMaster, coilOutputStartAddress);
+            Log.Information("Recipe {RecipeNmbr} completed", recipeNmbr);
         }
         finally
         {
             command?.Dispose();
+            Log.CloseAndFlush();
         }
     }
 
