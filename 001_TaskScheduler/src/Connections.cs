@@ -15,7 +15,7 @@ namespace TaskScheduler
         public static List<Program.Task> DeserializeRecipeFromDB()
         {
             List<Program.Task> tasks = new List<Program.Task>();
-            SqlConnection conn = new SqlConnection(connectionString);
+            using SqlConnection conn = new SqlConnection(connectionString);
             conn.Open();
             using (SqlCommand command = new SqlCommand("select * from dbo.ControlEvent order by doDayOfWeek, earlyBound", conn))
             {
@@ -43,7 +43,7 @@ namespace TaskScheduler
 
         public static void StoreAlarm(string alarmText, int recipeID, int channelNmbr)
         {
-            SqlConnection conn = new SqlConnection(connectionString);
+            using SqlConnection conn = new SqlConnection(connectionString);
             conn.Open();
             using (SqlCommand command = new SqlCommand(
                 "insert into dbo.Alarm (alarmTime, alarmText, recipeID, channelNmbr) values (@alarmTime, @alarmText, @recipeID, @channelNmbr)", conn))

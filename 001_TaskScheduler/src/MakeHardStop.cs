@@ -1,6 +1,6 @@
 /*
- * Writes false to coils 0 through Data.numberOfCoils minus one, one request per coil, and returns
- * 0.
+ * Writes false to Data.numberOfCoils coils from the given start address on station Data.ioStation,
+ * one request per coil, and returns 0.
  */
 using Modbus.Device;
 using System.Threading.Tasks;
@@ -21,12 +21,10 @@ namespace TaskScheduler
 
             for (int i = 0; i < Data.numberOfCoils; i++)
             {
-                // The coilOutputStartAddress argument is cast to byte and sent as the station
-                // address, while the coil address is just the loop index.
                 modbusMaster.WriteSingleCoil
                 (
-                   (byte)coilOutputStartAddress,
-                    (ushort)i,
+                   (byte)Data.ioStation,
+                    (ushort)(coilOutputStartAddress + i),
                     false
                );
             }

@@ -129,8 +129,9 @@ namespace TaskScheduler
                 }
                 catch (SocketException)
                 {
-                    // With no master, the output write and Dispose below are skipped by their null
-                    // checks.
+                    // The socket is closed here. With no master, the output write and Dispose below
+                    // are skipped by their null checks.
+                    client.Close();
                     modbusMaster = null!;
                     Data.modbusDelayExhausted = true;
                 }
@@ -140,6 +141,7 @@ namespace TaskScheduler
                     // the debug output before taking the same failure path.
                     Debug.WriteLine("TaskScheduler error opening socket to the Modbus I/O controller " + e.GetBaseException());
 
+                    client.Close();
                     modbusMaster = null!;
                     Data.modbusDelayExhausted = true;
                 }
@@ -162,10 +164,9 @@ namespace TaskScheduler
                 eventsList = Connections.DeserializeRecipeFromDB();
                 recipeNmbr = 0;
 
-                // DayOfWeek uses .NET numbering, where Sunday is 0 and Monday is 1. The
-                // comparisons below match doDayOfWeek against that numbering, so a record with 1
-                // runs on Mondays.
-                DayOfWeek today = DateTime.Today.DayOfWeek;
+                // DayOfWeek uses .NET numbering, where Sunday is 0. It is turned into the numbering
+                // of doDayOfWeek, where Monday is 0, so a record with 1 runs on Tuesdays.
+                int today = ((int)DateTime.Today.DayOfWeek + 6) % 7;
 
                 // This first pass counts today's records so that the two result arrays can be
                 // sized exactly.
@@ -204,10 +205,8 @@ namespace TaskScheduler
                         eventNotes[match] = reason;
                         match++;
 
-                        // Evaluation stops at the first failure. Later records for the day keep
-                        // false in arrayOk and null in eventNotes. For example, with three records
-                        // today and the second failing, arrayOk is [true, false, false], so the
-                        // loop below records two failures, the last with an empty note.
+                        // Evaluation stops at the first failure. Later records for the day are not
+                        // evaluated, and the loop below goes through the first match slots only.
                         if (arrayOk[match - 1] == false)
                         {
                             break;
@@ -215,8 +214,8 @@ namespace TaskScheduler
                     }
                 }
 
-                // Each false slot produces one alarm and one appended log line.
-                for (int i = 0; i < arrayOk.Length; i++)
+                // Each false evaluated slot produces one alarm and one appended log line.
+                for (int i = 0; i < match; i++)
                 {
                     if (arrayOk[i] == false)
                     {

@@ -17,8 +17,8 @@ namespace ProtosXevents
         {
             try
             {
-                // Starting index derived from the channel array length
-                int iStart = MachineState.digitalOutputChannels.Length / 10;
+                // Starting index: the first channel
+                int iStart = 0;
 
                 // Process bytes from iStart to 15
                 for (int i = iStart; i <= 15; i++)
@@ -58,8 +58,8 @@ namespace ProtosXevents
         {
             try
             {
-                // Starting index derived from the channel array length
-                int iStart = MachineState.digitalOutputChannels.Length / 10;
+                // Starting index: the first channel
+                int iStart = 0;
 
                 // Read DI values
                 for (int i = iStart; i <= 15; i++)

@@ -13,16 +13,16 @@ namespace ProtosXevents
         {
             try
             {
+                int result = 1;
                 for(int i= 0; i< 255; i++)
                 {
-                    // The 1/0 result is discarded, so failed passes do not change this method's
-                    // return value.
-                    IO.WriteMachineStateToIO(modbusMaster, (ushort)i);
+                    // A failed pass makes the method return 0, and the later passes still run.
+                    if (IO.WriteMachineStateToIO(modbusMaster, (ushort)i) == 0) result = 0;
                     System.Threading.Thread.Sleep(400);
                 }                
 
 
-                return 1; // Success
+                return result; // 1: success
             }
             catch (Exception ex)
             {

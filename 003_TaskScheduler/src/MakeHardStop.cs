@@ -1,7 +1,7 @@
 /*
  * Writes eight false coils from the given address to switch the outputs off, then reads the inputs
  * back and returns them packed as IOread does. The caller therefore sees the module's input state
- * after the stop.
+ * after the stop. A failed read-back passes on IOread's SocketException as it is.
  */
 using Modbus.Device;
 using System;
@@ -31,7 +31,7 @@ namespace TaskScheduler
             {
                 throw new SocketException(1616);
             }
-            catch (Exception e)
+            catch (Exception e) when (e is not SocketException)
             {
                 throw new SocketException(1620);
             }

@@ -83,11 +83,19 @@ namespace TaskScheduler
 
             while (true)
             {
-                ushort inputResult = (ushort)ReadAllDigitalInputs(modbusMaster);
+                try
+                {
+                    ushort inputResult = (ushort)ReadAllDigitalInputs(modbusMaster);
 
-                // The trailing carriage return makes the next pass print over this line; an input
-                // value of 5 shows as 0b00000101 OR 0x05.
-                Console.Write($"FROM CONNECTOR:  0b{Convert.ToString(inputResult, 2).PadLeft(8, '0')} OR 0x{inputResult.ToString("X2")}\r" );
+                    // The trailing carriage return makes the next pass print over this line; an input
+                    // value of 5 shows as 0b00000101 OR 0x05.
+                    Console.Write($"FROM CONNECTOR:  0b{Convert.ToString(inputResult, 2).PadLeft(8, '0')} OR 0x{inputResult.ToString("X2")}\r" );
+                }
+                catch (SocketException e)
+                {
+                    // A failed read is shown on the same line, and polling goes on.
+                    Console.Write($"ERROR: reading inputs failed ({e.ErrorCode})\r");
+                }
 
                 if (Console.KeyAvailable)
                     switch (Console.ReadKey().Key)
@@ -107,7 +115,7 @@ namespace TaskScheduler
                             StringBuilder os = new StringBuilder();
                             foreach (Program.Task rs in eventsList)
                             {
-                                os.AppendLine(rs.ToString());
+                                os.AppendLine($"do at {rs.earlyBound}\tchannel {rs.channelNmbr}\t{(rs.digitalValue == 1 ? "ON" : "OFF")}\t{rs.notes}");
                             }
                             // An empty eventsList leaves the builder empty, which selects the
                             // message.

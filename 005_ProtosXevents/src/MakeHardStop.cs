@@ -4,7 +4,7 @@ internal class MakeHardStop
 {
     /// <summary>
     /// Clears every output flag, then pushes the whole array so the module and the in-memory state
-    /// agree; always returns 0.
+    /// agree; returns the write's result, 0 when done and 1 when it failed.
     /// </summary>
     public static int HardStop(ModbusIpMaster modbusMaster, ushort coilOutputStartAddress)
     {
@@ -14,7 +14,6 @@ internal class MakeHardStop
         {
             MachineState.digitalOutputChannels[index] = false;
         }
-        IOwrite.WriteAllOutputs(modbusMaster);           /* Note that the IO.WriteMachineStateToIO function could also be used */
-        return (0);
+        return IOwrite.WriteAllOutputs(modbusMaster);           /* Note that the IO.WriteMachineStateToIO function could also be used */
     }
 }

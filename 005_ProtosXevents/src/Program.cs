@@ -41,7 +41,7 @@ class Program
         Data.numberOfDigitalInputs = (ushort)MachineState.digitalInputChannels.Length;
         Data.numberOfDigitalOutputs = (ushort)MachineState.digitalOutputChannels.Length;
 
-        SqlConnection conn = new SqlConnection("Server = .; Database = ep5BAStest; Integrated Security = SSPI; TrustServerCertificate = true");
+        using SqlConnection conn = new SqlConnection("Server = .; Database = ep5BAStest; Integrated Security = SSPI; TrustServerCertificate = true");
         conn.Open();
         // Sorting by day then time lets the loop fire steps strictly in list order with one index.
         SqlCommand command = new SqlCommand("select * from dbo.ControlEventWeekly where recipeID = @recipeID order by doDayOfWeek, doAtTime", conn);
@@ -63,7 +63,7 @@ class Program
 
                 var onOff = eventRecord.digitalValue == 1 ? "ON" : "OFF";
                 var runStatus = eventRecord.status == 1 ? "active" : "inactive";
-                Console.WriteLine($"do at {eventRecord.doAtTime.ToString("hh:mm:ss.fff")}\tchannel {eventRecord.channelNmbr}\t{onOff}\t{runStatus}\t{eventRecord.notes}");
+                Console.WriteLine($"do at {eventRecord.doAtTime.ToString("HH:mm:ss.fff")}\tchannel {eventRecord.channelNmbr}\t{onOff}\t{runStatus}\t{eventRecord.notes}");
                 recordCounter++;
                 eventsList.Add(eventRecord);
             };
@@ -118,14 +118,18 @@ class Program
             IO.ReadMachineStateToIO(master, CoilInputStartAddress);
 
             #region GOING_TARNATION
-            /* Compare the time of day to the "doAtTime" value. If it's greater than doAtTime, assign the digital value (eventList array)
-             * to the digitalOutputChannels array element specified by channelNmbr (again eventsList array), then increment the index to the
-             * next element in eventsList.*/
-            if (TimeOnly.FromDateTime(DateTime.Now) > eventsList[i].doAtTime)
+            /* Compare the day of week (0 = Mon ... 6 = Sun) and time of day to the "doDayOfWeek" and "doAtTime" values. If they are past them,
+             * assign the digital value of an active step (eventList array) to the digitalOutputChannels array element specified by channelNmbr
+             * (again eventsList array), then increment the index to the next element in eventsList.*/
+            int today = ((int)DateTime.Today.DayOfWeek + 6) % 7;
+            if (today > eventsList[i].doDayOfWeek || today == eventsList[i].doDayOfWeek && TimeOnly.FromDateTime(DateTime.Now) > eventsList[i].doAtTime)
             {
-                if (eventsList[i].digitalValue == 1)
-                    MachineState.digitalOutputChannels[eventsList[i].channelNmbr] = true;
-                else MachineState.digitalOutputChannels[eventsList[i].channelNmbr] = false;
+                if (eventsList[i].status == 1)
+                {
+                    if (eventsList[i].digitalValue == 1)
+                        MachineState.digitalOutputChannels[eventsList[i].channelNmbr] = true;
+                    else MachineState.digitalOutputChannels[eventsList[i].channelNmbr] = false;
+                }
                 i++;
             }
             #endregion

@@ -24,7 +24,7 @@ namespace SelvaZa
             int k;
             int cnt = 0;
 
-            SqlConnection cnn = new SqlConnection("Server = .; Database = ep5BAStest; Integrated Security = SSPI; TrustServerCertificate = true");
+            using SqlConnection cnn = new SqlConnection("Server = .; Database = ep5BAStest; Integrated Security = SSPI; TrustServerCertificate = true");
             cnn.Open();
 
             // Ordering by doAt prints the steps in time order. Every row shares the one recipeID.
@@ -59,9 +59,8 @@ namespace SelvaZa
                                 recipeName = "inactive";
 
                             channel = "do at {0}\tchannel {1}\t{2}\t{3}";
-                            // "hh" gives a 12-hour hour with no AM/PM marker, so 13:05 prints as
-                            // 01:05.
-                            Console.WriteLine(channel, doAt.ToString("yyyy-MM-dd hh:mm:ss.fff"), k, desiredValue, recipeName);
+                            // "HH" gives a 24-hour hour, so 13:05 prints as 13:05.
+                            Console.WriteLine(channel, doAt.ToString("yyyy-MM-dd HH:mm:ss.fff"), k, desiredValue, recipeName);
                         }
 
                         // Accumulate row-count so we can report how many rows were returned

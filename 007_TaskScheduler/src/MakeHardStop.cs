@@ -14,8 +14,7 @@ class MakeHardStop
         {
             MachineState.digitalOutputChannels[i] = false;
         }
-        // The write result is ignored and 0 is always returned, even if the write failed.
-        IOwrite.WriteAllDigitalOutputs(modbusMaster);
-        return 0;
+        // The write result is returned: 0 when done, 1 when the write failed.
+        return IOwrite.WriteAllDigitalOutputs(modbusMaster);
     }
 }

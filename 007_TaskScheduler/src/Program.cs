@@ -78,7 +78,7 @@ internal class Program
         builder.TrustServerCertificate = true;
         var connString = builder.ConnectionString;
 
-        Microsoft.Data.SqlClient.SqlConnection sqlConnection = new(connString);
+        using Microsoft.Data.SqlClient.SqlConnection sqlConnection = new(connString);
         sqlConnection.Open();
 
         string selectString = @"
@@ -114,7 +114,7 @@ internal class Program
 
                 //This code produces columnar output, sort of
                 Console.Write("do at {0}\tchannel {1}\t{2}\t{3}\t{4}",
-                    eventRecord.earlyBound.ToString("hh:mm:ss.fff"),
+                    eventRecord.earlyBound.ToString("HH:mm:ss.fff"),
                     eventRecord.channelNmbr, digitalStatus, rowStatus, eventRecord.notes);
                 Console.WriteLine();
                 recordCounter++;
@@ -136,8 +136,8 @@ internal class Program
 
             // MAJOR PROCESSING LOOP RESIDES HERE
             int index = 0;
-            // Only earlyBound is compared; laterBound, doDayOfWeek and status do not affect
-            // whether a step runs.
+            // A step runs once its doDayOfWeek (0 = Mon ... 6 = Sun) and earlyBound have passed;
+            // an inactive one is passed over. laterBound does not affect whether a step runs.
             while (index < recordCounter)
             {
                 if (Console.KeyAvailable)
@@ -153,13 +153,17 @@ internal class Program
                 }
                 IOread.ReadAllDigitalInputs(modbusMaster);
                 // Steps whose time has already passed all fire on successive iterations; one such
-                // as 08:00 started at 09:00 runs at once.
-                if ((TimeOnly.FromDateTime(DateTime.Now) > eventsList[index].earlyBound))
+                // as 08:00 started at 09:00 on its day, or on a later day of the week, runs at once.
+                int today = ((int)DateTime.Today.DayOfWeek + 6) % 7;
+                if (today > eventsList[index].doDayOfWeek || today == eventsList[index].doDayOfWeek && TimeOnly.FromDateTime(DateTime.Now) > eventsList[index].earlyBound)
                 {
-                    if (eventsList[index].digitalValue == 1)
-                        MachineState.digitalOutputChannels[eventsList[index].channelNmbr] = true;
-                    else MachineState.digitalOutputChannels[eventsList[index].channelNmbr] = false;
-                    Log.Information("Channel {Channel} set to {Value}", eventsList[index].channelNmbr, eventsList[index].digitalValue);
+                    if (eventsList[index].status == 1)
+                    {
+                        if (eventsList[index].digitalValue == 1)
+                            MachineState.digitalOutputChannels[eventsList[index].channelNmbr] = true;
+                        else MachineState.digitalOutputChannels[eventsList[index].channelNmbr] = false;
+                        Log.Information("Channel {Channel} set to {Value}", eventsList[index].channelNmbr, eventsList[index].digitalValue);
+                    }
                     // At most one step is applied per pass, so steps with equal times go out one
                     // write apart.
                     index++;

@@ -18,7 +18,7 @@ namespace Microsoft.Data.SqlClient
         public bool TrustServerCertificate { set => this["TrustServerCertificate"] = value; }
     }
 
-    public class SqlConnection
+    public class SqlConnection : IDisposable
     {
         readonly string database;
         internal readonly SqliteConnection Inner = new("Data Source=:memory:");
@@ -38,6 +38,8 @@ namespace Microsoft.Data.SqlClient
         }
 
         public void Close() => Inner.Close();
+
+        public void Dispose() => Close();
     }
 
     public class SqlCommand : IDisposable

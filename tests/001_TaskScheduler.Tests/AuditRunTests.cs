@@ -3,14 +3,15 @@ using Xunit;
 
 public class AuditRunTests
 {
-    static readonly int today = (int)DateTime.Today.DayOfWeek;
+    static readonly int today = ((int)DateTime.Today.DayOfWeek + 6) % 7;   // 0 = Mon, as doDayOfWeek
 
     [Fact]
     public void MatchingInputsAuditTodaysRecordsAndAlarmTheFailingOne()
     {
         string folder = Part.Database("001_TaskScheduler",
             $"insert into ControlEvent values (1, 0, {today}, '00:00:00', '23:59:59', 1, 'passes', 1);" +
-            $"insert into ControlEvent values (1, 1, {today}, '00:00:01', '23:59:59', 1, 'fails', 1);");
+            $"insert into ControlEvent values (1, 1, {today}, '00:00:01', '23:59:59', 1, 'fails', 1);" +
+            $"insert into ControlEvent values (1, 2, {today}, '00:00:02', '23:59:59', 1, 'not checked', 1);");
         var station = Part.Station("127.0.0.5", 502, "", "10100000");
 
         Part.Run("001_TaskScheduler", "", folder, "127.0.0.5");
