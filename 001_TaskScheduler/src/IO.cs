@@ -44,7 +44,7 @@ namespace TaskScheduler
                 // truncated instead of rejected.
                 master.WriteSingleCoil
                 (
-                    (byte)Data.ioStation,   // the address of the station
+                    Data.ioStation,   // the address of the station
                     (ushort)(coilOutputStartAddress + i),   // the channel address
                     MachineState.digitalOutputChannels[i]   // the state desired on the channel
                 );
@@ -72,30 +72,30 @@ namespace TaskScheduler
             // four separate requests go to the station instead of one block read.
             MachineState.digitalInputChannels[0] = master.ReadCoils
                 (
-                    (byte)Data.ioStation,   // the address of the station
-                    (ushort)(coilInputStartAddress), // the channel address
-                    (ushort)1   // the count of channels to be read
+                    Data.ioStation,   // the address of the station
+                    coilInputStartAddress, // the channel address
+                    1   // the count of channels to be read
                 )[0];
 
             MachineState.digitalInputChannels[1] = master.ReadCoils
                 (
-                    (byte)Data.ioStation,   // the address of the station
+                    Data.ioStation,   // the address of the station
                     (ushort)(coilInputStartAddress + 1), // the channel address
-                    (ushort)1   // the count of channels to be read
+                    1   // the count of channels to be read
                 )[0];
 
             MachineState.digitalInputChannels[2] = master.ReadCoils
                 (
-                    (byte)Data.ioStation,   // the address of the station
+                    Data.ioStation,   // the address of the station
                     (ushort)(coilInputStartAddress + 2), // the channel address
-                    (ushort)1   // the count of channels to be read
+                    1   // the count of channels to be read
                 )[0];
 
             MachineState.digitalInputChannels[3] = master.ReadCoils
                 (
-                    (byte)Data.ioStation,   // the address of the station
+                    Data.ioStation,   // the address of the station
                     (ushort)(coilInputStartAddress + 3), // the channel address
-                    (ushort)1   // the count of channels to be read
+                    1   // the count of channels to be read
                 )[0];
 
             // The count is the literal 4, not the input array's length.

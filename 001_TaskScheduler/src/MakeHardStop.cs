@@ -23,7 +23,7 @@ namespace TaskScheduler
             {
                 modbusMaster.WriteSingleCoil
                 (
-                   (byte)Data.ioStation,
+                   Data.ioStation,
                     (ushort)(coilOutputStartAddress + i),
                     false
                );

@@ -173,7 +173,7 @@ namespace TaskScheduler
                 int todaysRecipes = 0;
                 for (int i = 0; i < eventsList.Count; i++)
                 {
-                    if (eventsList[i].doDayOfWeek == (int)today)
+                    if (eventsList[i].doDayOfWeek == today)
                     {
                         todaysRecipes++;
                     }
@@ -187,7 +187,7 @@ namespace TaskScheduler
                 int match = 0;
                 for (int i = 0; i < eventsList.Count; i++)
                 {
-                    if (eventsList[i].doDayOfWeek == (int)today)
+                    if (eventsList[i].doDayOfWeek == today)
                     {
                         recipeNmbr = i;
 

@@ -46,7 +46,7 @@ namespace TaskScheduler
                 }
 
                 // For example, channels 0 and 2 on and the rest off give 1 + (1 << 2) = 5.
-                return (int)(intcombinedValue[0] + (intcombinedValue[1] << 1) + (intcombinedValue[2] << 2) +
+                return (intcombinedValue[0] + (intcombinedValue[1] << 1) + (intcombinedValue[2] << 2) +
                     (intcombinedValue[3] << 3) + (intcombinedValue[4] << 4) + (intcombinedValue[5] << 5) + (intcombinedValue[6] << 6) + (intcombinedValue[7] << 7));
             }
 

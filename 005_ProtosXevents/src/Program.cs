@@ -38,8 +38,8 @@ class Program
         // Forces every output off before the schedule runs, so no channel is left on from an
         // earlier run.
         _ = MakeHardStop.HardStop(master, Data.coilOutputStartAddress);       // debug line #1
-        Data.numberOfDigitalInputs = (ushort)MachineState.digitalInputChannels.Length;
-        Data.numberOfDigitalOutputs = (ushort)MachineState.digitalOutputChannels.Length;
+        Data.numberOfDigitalInputs = MachineState.digitalInputChannels.Length;
+        Data.numberOfDigitalOutputs = MachineState.digitalOutputChannels.Length;
 
         using SqlConnection conn = new SqlConnection("Server = .; Database = ep5BAStest; Integrated Security = SSPI; TrustServerCertificate = true");
         conn.Open();
