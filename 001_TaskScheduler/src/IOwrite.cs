@@ -1,8 +1,8 @@
 /*
- * Pushes alarm and message flags to fixed coils on station 1: IaAlarm8 through IaAlarm12 go to
- * coils 8 through 12, and IaMsg0 through IaMsg2 go to coils 13 through 15. A write is sent only
- * when its flag is true, so this method only ever sets coils on and never clears one. It returns 0
- * whatever was written.
+ * Pushes alarm and message flags to fixed coils on station Data.ioStation: IaAlarm8 through
+ * IaAlarm12 go to coils 8 through 12, and IaMsg0 through IaMsg2 go to coils 13 through 15. A write
+ * is sent only when its flag is true, so this method only ever sets coils on and never clears one.
+ * It returns 0 whatever was written.
  */
 using Modbus.Device;
 
@@ -15,60 +15,60 @@ namespace TaskScheduler
                  ModbusIpMaster modbusMaster
              )
         {
-            // The station address 1 and the coil numbers are literals here. They do not depend on
-            // Data.ioStation or the configured output start address used in IO.
+            // The coil numbers are literals here. They do not depend on the configured output
+            // start address used in IO.
             if (IaAlarm8 is not false) modbusMaster.WriteSingleCoil
                 (
-                    1,
+                    Data.ioStation,
                     8,
                     IaAlarm8
                 );
 
             if (IaAlarm9 is not false) modbusMaster.WriteSingleCoil
                 (
-                    1,
+                    Data.ioStation,
                     9,
                     IaAlarm9
                 );
 
             if (IaAlarm10 is not false) modbusMaster.WriteSingleCoil
                 (
-                    1,
+                    Data.ioStation,
                     10,
                     IaAlarm10
                 );
 
             if (IaAlarm11 is not false) modbusMaster.WriteSingleCoil
                 (
-                    1,
+                    Data.ioStation,
                     11,
                     IaAlarm11
                 );
 
             if (IaAlarm12 is not false) modbusMaster.WriteSingleCoil
                 (
-                    1,
+                    Data.ioStation,
                     12,
                     IaAlarm12
                 );
 
             if (IaMsg0 is not false) modbusMaster.WriteSingleCoil
                 (
-                    1,
+                    Data.ioStation,
                     13,
                     IaMsg0
                 );
 
             if (IaMsg1 is not false) modbusMaster.WriteSingleCoil
                 (
-                    1,
+                    Data.ioStation,
                     14,
                     IaMsg1
                 );
 
             if (IaMsg2 is not false) modbusMaster.WriteSingleCoil
                 (
-                    1,
+                    Data.ioStation,
                     15,
                     IaMsg2
                 );

@@ -101,9 +101,8 @@ namespace TaskScheduler
                     switch (Console.ReadKey().Key)
                     {
                         case ConsoleKey.Escape:
-                            // 2000 equals Data.coilOutputStartAddress, so this clears the same
-                            // coils the write path sets.
-                            Console.WriteLine(HardStop(modbusMaster, 2000));
+                            // This clears the same coils the write path sets.
+                            Console.WriteLine(HardStop(modbusMaster, Data.coilOutputStartAddress));
                             throw new Exception("Operator pressed key");
                         case ConsoleKey.Delete:
                             break;

@@ -9,8 +9,8 @@ internal class MakeHardStop
     public static int HardStop(ModbusIpMaster modbusMaster, ushort coilOutputStartAddress)
     {
         Console.WriteLine("Turning off all DIGITAL outputs.");
-        // The bound of 16 must track the array length, or indexing throws or leaves channels on.
-        for (byte index = 0; index < 16; index++)
+        // The bound must track the array length, or indexing throws or leaves channels on.
+        for (byte index = 0; index < Data.numberOfCoils; index++)
         {
             MachineState.digitalOutputChannels[index] = false;
         }
