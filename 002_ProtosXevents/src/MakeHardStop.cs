@@ -13,8 +13,7 @@ namespace ProtosXevents
         {
             try
             {
-                int result = IO.WriteMachineStateToIO(modbusMaster, coilOutputStartAddress);
-                return result;
+                return IO.WriteMachineStateToIO(modbusMaster, coilOutputStartAddress);
             }
             catch (Exception ex)
             {
