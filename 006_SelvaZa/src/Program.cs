@@ -8,8 +8,8 @@ namespace SelvaZa
         static void Main(string[] args)
         {
             Boolean verbose = true;
-            String recipeName;
-            String channel;
+            String runStatus;
+            String lineFormat;
             String desiredValue = "";
             String recipeID = "1";
 
@@ -20,8 +20,8 @@ namespace SelvaZa
             int timingInPause;
             Boolean digValue;
             String status;
-            short channelNumber;
-            int k;
+            short statusValue;
+            int channelNmbr;
             int cnt = 0;
 
             using SqlConnection cnn = new SqlConnection("Server = .; Database = ep5BAStest; Integrated Security = SSPI; TrustServerCertificate = true");
@@ -39,12 +39,11 @@ namespace SelvaZa
                         // and a NULL in any of them throws.
                         i = (int)rd["recipeID"];
                         doAt = (DateTime)rd["doAt"];
-                        k = (int)rd["channelNmbr"];
+                        channelNmbr = (int)rd["channelNmbr"];
                         digValue = (Boolean)rd["digitalValue"];
                         // The status column must come back as a tinyint, because unboxing to byte
-                        // fails on any other type or on DBNull. Its value is held in
-                        // channelNumber.
-                        channelNumber = (byte)rd["status"];
+                        // fails on any other type or on DBNull.
+                        statusValue = (byte)rd["status"];
                         if (verbose == true)
                         {
                             if (digValue == true)
@@ -53,14 +52,14 @@ namespace SelvaZa
                                 desiredValue = "OFF";
                             // A status of 1 prints as active, and any other value prints as
                             // inactive.
-                            if (channelNumber == 1)
-                                recipeName = "active";
+                            if (statusValue == 1)
+                                runStatus = "active";
                             else 
-                                recipeName = "inactive";
+                                runStatus = "inactive";
 
-                            channel = "do at {0}\tchannel {1}\t{2}\t{3}";
+                            lineFormat = "do at {0}\tchannel {1}\t{2}\t{3}";
                             // "HH" gives a 24-hour hour, so 13:05 prints as 13:05.
-                            Console.WriteLine(channel, doAt.ToString("yyyy-MM-dd HH:mm:ss.fff"), k, desiredValue, recipeName);
+                            Console.WriteLine(lineFormat, doAt.ToString("yyyy-MM-dd HH:mm:ss.fff"), channelNmbr, desiredValue, runStatus);
                         }
 
                         // Accumulate row-count so we can report how many rows were returned
